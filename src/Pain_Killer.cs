@@ -93,7 +93,7 @@ public class Pain_Killer : Script
         {
             // is_injured lets the notice, facial animation, speech and screen effect run once per
             // injury instead of every tick. It is cleared on use and on death.
-            if (!(is_injured))
+            if (!(is_injured) && !player.IsDead)
             {
                 UI.Notify("Press ~y~" + key.ToString() + "~s~ to ~r~kill your pain~s~.");
 

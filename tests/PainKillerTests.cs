@@ -97,9 +97,10 @@ public class PainKillerTests
         Tick(41);
         Tick(30);
         Tick(0);
+        Tick(0);
         Key(Keys.H, 0);
         Assert.Equal(0, Player.Health);
-        Assert.Equal(3, Count("STOP(RaceTurbo)"));
+        Assert.Equal(4, Count("STOP(RaceTurbo)"));
         Tick(30);
         Assert.Equal(2, Count("Press ~y~H"));
     }
