@@ -159,7 +159,7 @@ public class Pain_Killer : Script
 
         // The purchase radius of 8 is wider than the 6.5 used for the hint, so a player who saw
         // the hint can always buy from the same spot.
-        if ((e.KeyCode == Keys.E) && (player.IsInRangeOf(new Vector3(-1174.468f, -1573.587f, 4.370462f), 8f)) && (number_of_painkillers < max_number_of_painkillers) && player.IsOnFoot)
+        if ((e.KeyCode == Keys.E) && (player.IsInRangeOf(new Vector3(-1174.468f, -1573.587f, 4.370462f), 8f)) && (number_of_painkillers < max_number_of_painkillers) && player.IsOnFoot && Game.Player.Money >= (max_number_of_painkillers - number_of_painkillers) * painkiller_price)
         {
             // Buying always refills to the maximum. Example: maximum 8 and 3 carried gives 5 pills
             // for 5 * 10 = 50 dollars.
